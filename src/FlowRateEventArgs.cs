@@ -1,0 +1,47 @@
+using System;
+using PrimeWorks.CommonLib;
+
+namespace Valmebex.Logger.PrimeProbe2
+{
+    /// <summary>
+    /// Holds the current flow rate and its unit text.
+    /// </summary>
+    public class FlowRateEventArgs : LoggerResponseEventArgs, ILoggerResponseEventArgs
+    {
+        public FlowRateEventArgs(LoggerResponseEventArgs objLoggerResponseEventArgs)
+            : base(objLoggerResponseEventArgs)
+        {
+        }
+        private string units;
+        private double dblValue;
+        #region ILoggerResponseEventArgs Members
+
+        public bool ParseResponse(LoggerResponseEventArgs objLoggerResponseEventArgs, Logger objLogger)
+        {
+            // There is no try/catch here, so a reply without a space or a comma throws instead of
+            // returning false.
+            LanguageConversion objLangConversion = new LanguageConversion();
+            string strData = Logger.ArrayToString(objLoggerResponseEventArgs.Response);
+            // The second space-separated token is "unit,value"; for example "Flow: GPM,12.5" gives
+            // GPM and 12.5.
+            string[] items = strData.Split(new char[] { ' ' });// Flow: XXX,ZZZZZZZZ
+            string[] items1 = items[1].Split(new char[] { ',' });
+            units = items1[0];
+            dblValue = Convert.ToDouble(items1[1], objLangConversion.NumberFormat);
+            return true;
+        }
+
+        public void Clear()
+        {
+        }
+
+        #endregion
+
+        public string CurrentUnits { get { return units; } }
+        public double CurrentValue { get { return dblValue; } }
+        public override string ToString()
+        {
+            return dblValue.ToString() + " " + units;
+        }
+    }
+}
