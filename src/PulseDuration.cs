@@ -49,6 +49,18 @@ namespace Valmebex.Logger.PrimeProbe2
             return objPulseDur;
         }
         /// <summary>
+        /// The time unit of the table; its value is the index of the entry that stands for it, so
+        /// MilliSecs gives the first (16 ms) entry.
+        /// </summary>
+        public enum TimeUnits
+        {
+            MilliSecs = 0
+        }
+        public static Valmebex.Measure.Duration GetUnit(TimeUnits eUnit)
+        {
+            return GetUnit((int)eUnit);
+        }
+        /// <summary>
         /// Returns null for an index outside 0 to 7.
         /// </summary>
         public static Valmebex.Measure.Duration GetUnit(int index)
