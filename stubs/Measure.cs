@@ -1,5 +1,7 @@
 // Stand-in for the Valmebex.Measure unit library: flow and volume units with the probe's unit codes,
 // conversions between units of one kind, and durations.
+using System;
+
 namespace Valmebex.Measure
 {
     /// <summary>
@@ -29,6 +31,14 @@ namespace Valmebex.Measure
         {
             return dblValue * m_dblBaseFactor / target.m_dblBaseFactor;
         }
+
+        /// <summary>
+        /// The unit with the given code, or null when the table has none.
+        /// </summary>
+        protected static Unit Find(Unit[] arUnits, int intIndex)
+        {
+            return Array.Find(arUnits, unit => unit.Index == intIndex);
+        }
     }
 
     public class FlowUnit : Unit
@@ -56,17 +66,9 @@ namespace Valmebex.Measure
         {
         }
 
-        /// <summary>
-        /// Returns null for a code that is not in the table.
-        /// </summary>
         public static Unit GetUnit(Units eUnit)
         {
-            foreach (FlowUnit unit in s_arUnits)
-            {
-                if (unit.Index == (int)eUnit)
-                    return unit;
-            }
-            return null;
+            return Find(s_arUnits, (int)eUnit);
         }
     }
 
@@ -94,17 +96,9 @@ namespace Valmebex.Measure
         {
         }
 
-        /// <summary>
-        /// Returns null for a code that is not in the table.
-        /// </summary>
         public static Unit GetUnit(Units eUnit)
         {
-            foreach (VolumeUnit unit in s_arUnits)
-            {
-                if (unit.Index == (int)eUnit)
-                    return unit;
-            }
-            return null;
+            return Find(s_arUnits, (int)eUnit);
         }
     }
 
