@@ -794,10 +794,8 @@ namespace Valmebex.Logger.PrimeProbe2
                     ProgressUpdate.Step(UpdateProgress, owner);
                     
                     m_Properties.SensorModel = GetSensorModel();
-                    // This is an equality test on the combined flag value, not a bit test. Only a
-                    // model argument exactly equal to PrimeProbe2Remote | PrimeProbe2 counts as
-                    // remote.
-                    bool blnProbeIsRemote = a_Model == (SensorModel.PrimeProbe2Remote | SensorModel.PrimeProbe2);
+                    // A bit test: PrimeProbe2Remote, alone or with PrimeProbe2, counts as remote.
+                    bool blnProbeIsRemote = (a_Model & SensorModel.PrimeProbe2Remote) == SensorModel.PrimeProbe2Remote;
 
                         // A sensor model reading of 4 is taken as the non-remote kind. A remote
                         // request with 4 connected, or a non-remote request with anything else

@@ -71,6 +71,8 @@ namespace Tests
             Assert.Equal(MeasureProfile.Characteristic.MaxLife, logger.Properties.MeasureProfile.Value);
             Assert.True(logger.Properties.AutomaticFactors);
             Assert.Equal(1.1376, logger.Properties.InsertionFactor);
+            Assert.Equal(PrimeProbe2Logger.ReadBackResult.Succeeded,
+                Probes.Plug(Probes.Remote("3.20")).ReadAll(null, SensorModel.PrimeProbe2Remote));
         }
 
         [Fact]
