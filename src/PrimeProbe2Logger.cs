@@ -829,8 +829,7 @@ namespace Valmebex.Logger.PrimeProbe2
                             m_Properties.EmptyPipeDetection = GetEmptyPipeDetection();
                             
                             // This step and the one at 773 advance the bar without a read, so the
-                            // bar ends at the same count for every firmware branch. The flow-units
-                            // footer is shown, but flow units are not read here.
+                            // bar ends at the same count for every firmware branch.
                             ProgressUpdate.Step(UpdateProgress, owner);
 
                             ProgressUpdate.Step(UpdateProgress, owner);
@@ -839,6 +838,7 @@ namespace Valmebex.Logger.PrimeProbe2
 
                             ProgressUpdate.Step(UpdateProgress, owner);
                             ProgressUpdate.SetFooter(UpdateProgress, owner, resMan.GetString("srRetrievingFlowUnits"));
+                            m_Properties.FlowUnits = GetFlowUnits();
 
                             ProgressUpdate.Step(UpdateProgress, owner);
                             ProgressUpdate.SetFooter(UpdateProgress, owner, resMan.GetString("srRetrievingOutput1"));

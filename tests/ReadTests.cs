@@ -28,7 +28,7 @@ namespace Tests
         public void ReadAllOnNewFirmwareReadsProfileScratchPadAndFactors()
         {
             StandInProbe probe = Probes.Compact("3.40");
-            Probes.Set(probe, "PDIMV=250", "SIPOS=0", "EPDEN=1", "VTMUV=2", "OUT2F=15", "CH1PV=0.01", "CH1PT=125", "CH2PV=0.02",
+            Probes.Set(probe, "PDIMV=250", "SIPOS=0", "EPDEN=1", "VTMUV=2", "FRMUV=1", "OUT2F=15", "CH1PV=0.01", "CH1PT=125", "CH2PV=0.02",
                 "CH2PT=250", "ENSVE=0", "MPROF=1", "RSVDM=1-10-3.000-in", "MFCUT=1.5", "MFTCV=12", "CFFKI=1.3", "CFFKP=0.9");
             PrimeProbe2Logger logger = Probes.Plug(probe);
 
@@ -39,6 +39,7 @@ namespace Tests
             Assert.Equal(SensorInsertion.Position.OneEighthDiameter, properties.InsertionPosition.Value);
             Assert.True(properties.EmptyPipeDetection);
             Assert.Equal("m3", properties.VolumeUnits.Abreviation);
+            Assert.Equal("m3/h", properties.FlowUnits.Abreviation);
             Assert.Equal(Outputs.Function.PULSE_FWD, properties.Output1.Funct);
             Assert.Equal(Outputs.Function.PULSE_REV, properties.Output2.Funct);
             Assert.Equal(10, properties.Channel1Pulses, 9);
