@@ -43,9 +43,9 @@ namespace Valmebex.Logger.PrimeProbe2
                     string strInfo = strParts[1];
                     foreach (char ch in strInfo)
                     {
-                        // Only digits and '.' count as a value, so a sign, an exponent or a comma
-                        // decimal separator makes the reply a return code.
-                        if (!Char.IsDigit(ch) && ch != '.')
+                        // Digits, '.', a sign and an exponent count as a value, so a comma decimal
+                        // separator or a colon makes the reply a return code.
+                        if (!Char.IsDigit(ch) && ".+-Ee".IndexOf(ch) < 0)
                         {
                             m_blnIsReturnCode = true;
                             break;

@@ -18,16 +18,22 @@ namespace Valmebex.Logger.PrimeProbe2
 
         public bool ParseResponse(LoggerResponseEventArgs objLoggerResponseEventArgs, Logger objLogger)
         {
-            // There is no try/catch here, so a reply without a space or a comma throws instead of
-            // returning false.
-            LanguageConversion objLangConversion = new LanguageConversion();
-            string strData = Logger.ArrayToString(objLoggerResponseEventArgs.Response);
-            // The second space-separated token is "unit,value"; for example "Flow: GPM,12.5" gives
-            // GPM and 12.5.
-            string[] items = strData.Split(new char[] { ' ' });// Flow: XXX,ZZZZZZZZ
-            string[] items1 = items[1].Split(new char[] { ',' });
-            units = items1[0];
-            dblValue = Convert.ToDouble(items1[1], objLangConversion.NumberFormat);
+            // A reply without a space or a comma returns false.
+            try
+            {
+                LanguageConversion objLangConversion = new LanguageConversion();
+                string strData = Logger.ArrayToString(objLoggerResponseEventArgs.Response);
+                // The second space-separated token is "unit,value"; for example "Flow: GPM,12.5"
+                // gives GPM and 12.5.
+                string[] items = strData.Split(new char[] { ' ' });// Flow: XXX,ZZZZZZZZ
+                string[] items1 = items[1].Split(new char[] { ',' });
+                units = items1[0];
+                dblValue = Convert.ToDouble(items1[1], objLangConversion.NumberFormat);
+            }
+            catch
+            {
+                return false;
+            }
             return true;
         }
 

@@ -24,8 +24,10 @@ namespace Valmebex.Logger.PrimeProbe2
             string strResponse = Logger.ArrayToString(objLoggerResponseEventArgs.Response);
             LanguageConversion objLanguageConversion = new LanguageConversion();
             // Expects at least seven tokens: the type is tokens 1 and 2 joined, the version is
-            // token 3, and the date is tokens 4 to 6. Fewer tokens throw.
+            // token 3, and the date is tokens 4 to 6. Fewer tokens return false.
             string[] strParts = strResponse.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (strParts.Length < 7)
+                return false;
 
             strLoggerType = strParts[1] + strParts[2];
             try

@@ -552,11 +552,10 @@ namespace Valmebex.Logger.PrimeProbe2
 			
 			Limit limit = limitPulseValue;
 
-			VolumeUnit units = (VolumeUnit)VolumeUnit.GetUnit(VolumeUnit.Units.MilliLitres);
-			// The pulse value is held in the selected volume unit, but limitPulseValue is checked
-			// against the millilitre value, so the same setting passes or fails depending on
-			// VolumeUnits.
-			double dblTemp = VolumeUnits.ConvertTo(pulseValue, units); //this converts the pulse value into mL to do the limit check
+			VolumeUnit units = (VolumeUnit)VolumeUnit.GetUnit(VolumeUnit.Units.Litres);
+			// The pulse value is held in the selected volume unit and limitPulseValue is in
+			// litres, so the value is converted to litres before the check.
+			double dblTemp = VolumeUnits.ConvertTo(pulseValue, units); //this converts the pulse value into L to do the limit check
 
 			return limit.CheckLimit(dblTemp, ref blnSuccess);
 		}

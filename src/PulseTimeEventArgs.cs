@@ -55,8 +55,8 @@ namespace Valmebex.Logger.PrimeProbe2
         bool m_blnIsReturnCode;
 
         /// <summary>
-        /// Returns false on any exception or when no pulse value could be built; the value is then
-        /// reset to zero.
+        /// Returns false on any exception, for a reply that matches neither form, or when no pulse
+        /// value could be built; in the last case the value is reset to zero.
         /// </summary>
         public bool ParseResponse(LoggerResponseEventArgs objLoggerResponseEventArgs, Logger objLogger)
         {
@@ -88,6 +88,8 @@ namespace Valmebex.Logger.PrimeProbe2
                         m_blnIsReturnCode = true;
                     }
                 }
+                else
+                    return false;
                 // GetUnit may return null for text it cannot read; zero is restored so Value is
                 // never left null.
                 if (m_Value == null)

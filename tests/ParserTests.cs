@@ -45,8 +45,12 @@ namespace Tests
             Assert.True(args.IsReturnCode);
             Assert.True(args.ReturnCode.Check());
 
-            // A sign makes the reply a return code, and "-1.5" is no code number.
-            Assert.False(Parse("FRFS1? -1.5", out args));
+            // A sign or an exponent is still a value; a comma decimal is no code number.
+            Assert.True(Parse("FRFS1? -1.5", out args));
+            Assert.Equal(-1.5, args.Value);
+            Assert.True(Parse("CH1PV? 1E-05", out args));
+            Assert.Equal(0.00001, args.Value);
+            Assert.False(Parse("FRFS1? 1,5", out args));
             Assert.False(Parse("FRFS1? 1 2 3", out args));
         }
 
@@ -110,6 +114,7 @@ namespace Tests
             // A time that is not in the table falls back to the first entry.
             Assert.False(Parse("CH1PT? 100 ms", out args));
             Assert.Equal(16, args.Value.Value);
+            Assert.False(Parse("CH1PT? ERR", out args));
         }
 
         [Fact]
@@ -162,6 +167,7 @@ namespace Tests
             Assert.True(Parse("MODSV? ML 250 VER.x Jan 15 2010", out args));
             Assert.Equal(new Version(), args.Version);
             Assert.False(Parse("MODSV? ML 250 VER.3.10 Foo 15 2010", out args));
+            Assert.False(Parse("MODSV? 1:CMD ERR", out args));
         }
 
         [Fact]
@@ -192,6 +198,7 @@ namespace Tests
             Assert.True(Parse("FRVTU? m3/h,12.5", out flow));
             Assert.Equal("m3/h", flow.CurrentUnits);
             Assert.Equal(12.5, flow.CurrentValue);
+            Assert.False(Parse("FRVTU? 1:CMD ERR", out flow));
         }
     }
 }

@@ -32,11 +32,11 @@ namespace Tests
         }
 
         [Fact]
-        public void PulseValuesAreCheckedInMillilitres()
+        public void PulseValuesAreCheckedInLitres()
         {
             PP2Properties properties = new PP2Properties();
-            properties.Channel1Pulses = 0.01;
-            properties.Channel2Pulses = 200;
+            properties.Channel1Pulses = 100;
+            properties.Channel2Pulses = 100000;
             bool blnSuccess = true;
             Assert.Equal("", properties.CheckCh1PulseRange(ref blnSuccess));
             Assert.True(blnSuccess);
