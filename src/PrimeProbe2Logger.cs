@@ -552,8 +552,6 @@ namespace Valmebex.Logger.PrimeProbe2
         /// <returns>Returns true.</returns>
         public bool ProgramAll(object owner, string strserial)
         {
-            bool blnResult = true;
-
             try
             {
                 errorMessages.Clear();
@@ -749,7 +747,7 @@ namespace Valmebex.Logger.PrimeProbe2
             }
             
             // Always true when it returns normally; failure is reported only by an exception.
-            return blnResult;
+            return true;
         }
         /// <summary>
         /// Set and calculate Scratch Pad string
@@ -828,8 +826,8 @@ namespace Valmebex.Logger.PrimeProbe2
                             ProgressUpdate.SetFooter(UpdateProgress, owner, resMan.GetString("srRetrievingEmptyPipeDetection"));
                             m_Properties.EmptyPipeDetection = GetEmptyPipeDetection();
                             
-                            // This step and the one at 773 advance the bar without a read, so the
-                            // bar ends at the same count for every firmware branch.
+                            // This step advances the bar without a read, so the bar ends at the
+                            // same count for every firmware branch.
                             ProgressUpdate.Step(UpdateProgress, owner);
 
                             ProgressUpdate.Step(UpdateProgress, owner);
@@ -1117,14 +1115,14 @@ namespace Valmebex.Logger.PrimeProbe2
         /// <returns>BatteryStatusEventArgs</returns>
         public BatteryStatusEventArgs GetBatteryStatus()
         {
-            BatteryStatusEventArgs eAlarm = null;
+            BatteryStatusEventArgs batteryStatus = null;
 
             if (SendCommand(m_Commands.GetBatteryStatus(), "TX : Getting Battery Status."))
-                eAlarm = GetPrimeProbe2Response(PrimeProbe2Commands.Commands.BATTS).LastResponseEventArgs as BatteryStatusEventArgs;
+                batteryStatus = GetPrimeProbe2Response(PrimeProbe2Commands.Commands.BATTS).LastResponseEventArgs as BatteryStatusEventArgs;
             else
                 throw new Exception(resMan.GetString("srGettingBatteryStatusFailed"));
 
-            return eAlarm;
+            return batteryStatus;
         }
 
         /// <summary>
