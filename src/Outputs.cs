@@ -71,7 +71,7 @@ namespace Valmebex.Logger.PrimeProbe2
                     strOutputs= string.Format(resources.GetString("srMinAlarm"),resources.GetString("srRev"));// Min Alarm Rev"
                     break;
                 case Function.MIN_AL_FWD:
-                    strOutputs= strOutputs = string.Format(resources.GetString("srMinAlarm"),resources.GetString("srFwd"));// Min Alarm Fwd"
+                    strOutputs= string.Format(resources.GetString("srMinAlarm"),resources.GetString("srFwd"));// Min Alarm Fwd"
                     break;
                 case Function.OVERFLOW:
                     strOutputs= resources.GetString("srOverflow");// "Overflow"

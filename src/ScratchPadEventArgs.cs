@@ -23,7 +23,7 @@ namespace Valmebex.Logger.PrimeProbe2
         #region Variable definitions
         private Unit m_FlowUnits;
         private LoggerType m_MaximumOutputFrequency;
-        private double m_Velocity = 2;
+        private double m_Velocity = PP2Properties.DEFAULT_VELOCITY;
         private DataUnitsType m_PipeDiameterDisplayUnits;
         private ReturnCodes m_ReturnCode;
         private bool m_blnIsReturnCode = false;
@@ -77,8 +77,7 @@ namespace Valmebex.Logger.PrimeProbe2
                     if (strSplit[1].Contains(":"))
                     {
                         string[] strParts = strSplit[1].Split(new char[] { ':' });
-                        int intRetCode = Convert.ToInt32(strParts[0]);
-                        m_ReturnCode = new ReturnCodes((ReturnCodes.Codes)intRetCode);
+                        m_ReturnCode = new ReturnCodes((ReturnCodes.Codes)Convert.ToInt32(strParts[0]));
                         m_blnIsReturnCode = true;
                     }
                     else
