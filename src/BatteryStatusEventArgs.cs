@@ -39,7 +39,6 @@ namespace Valmebex.Logger.PrimeProbe2
                 // Field 0 is the mode. The loop stops before the last field, which is the trailing
                 // carriage-return part, so "1,80,75,\r" yields 80 and 75.
                 string[] strParts = strResponse.Trim().Split(new char[] { ',' });
-                string strMode = strParts[0];
                 // Each parse appends to the list, so reusing an instance accumulates levels; Clear
                 // does not empty it.
                 for (int i = 1; i <= strParts.Length-2; ++i)

@@ -40,8 +40,7 @@ namespace Valmebex.Logger.PrimeProbe2
             }
             // The date is built as token 5, then token 4, then token 6, with no separators. Only
             // this date parse decides the return value.
-            bool blnRetValue = DateTime.TryParse(strParts[5] + strParts[4] + strParts[6], objLanguageConversion.DateTimeFormat, System.Globalization.DateTimeStyles.None, out  dtVersion);
-            return blnRetValue;
+            return DateTime.TryParse(strParts[5] + strParts[4] + strParts[6], objLanguageConversion.DateTimeFormat, System.Globalization.DateTimeStyles.None, out  dtVersion);
         }
 
         private string strLoggerType = "";

@@ -550,14 +550,12 @@ namespace Valmebex.Logger.PrimeProbe2
 		{
 			//The pulse is now always in the same units as selected for volume.
 			
-			Limit limit = limitPulseValue;
-
-			VolumeUnit units = (VolumeUnit)VolumeUnit.GetUnit(VolumeUnit.Units.Litres);
+			Unit units = VolumeUnit.GetUnit(VolumeUnit.Units.Litres);
 			// The pulse value is held in the selected volume unit and limitPulseValue is in
 			// litres, so the value is converted to litres before the check.
 			double dblTemp = VolumeUnits.ConvertTo(pulseValue, units); //this converts the pulse value into L to do the limit check
 
-			return limit.CheckLimit(dblTemp, ref blnSuccess);
+			return limitPulseValue.CheckLimit(dblTemp, ref blnSuccess);
 		}
 
 		public void SetFiFp(double Fi, double Fp)

@@ -27,8 +27,7 @@ namespace Valmebex.Logger.PrimeProbe2
         /// </summary>
         public Duration[] GetUnits()
         {
-            Duration[] arrPulseDurations = (Duration[])Durations.Clone();
-            return arrPulseDurations;
+            return (Duration[])Durations.Clone();
         }
 
         /// <summary>
