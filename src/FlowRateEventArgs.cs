@@ -26,9 +26,9 @@ namespace Valmebex.Logger.PrimeProbe2
                 // The second space-separated token is "unit,value"; for example "Flow: GPM,12.5"
                 // gives GPM and 12.5.
                 string[] items = strData.Split(new char[] { ' ' });// Flow: XXX,ZZZZZZZZ
-                string[] items1 = items[1].Split(new char[] { ',' });
-                units = items1[0];
-                dblValue = Convert.ToDouble(items1[1], objLangConversion.NumberFormat);
+                string[] unitAndValue = items[1].Split(new char[] { ',' });
+                units = unitAndValue[0];
+                dblValue = Convert.ToDouble(unitAndValue[1], objLangConversion.NumberFormat);
             }
             catch
             {

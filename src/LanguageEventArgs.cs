@@ -65,12 +65,12 @@ namespace Valmebex.Logger.PrimeProbe2
                     // UNKNOWN here means the text after the colon is data rather than a status.
                     if (m_ReturnCode.returnCode == ReturnCodes.Codes.UNKNOWN)
                     {
-                        string[] tempvalue = values[0].Split(' ');
-                        if (tempvalue.Length == 2)
+                        string[] parts = values[0].Split(' ');
+                        if (parts.Length == 2)
                         {
                             // Non-numeric text throws and is caught as a failed parse; the number
                             // is cast to the enum without a range check.
-                            m_Language = new Languages((Languages.Language)System.Convert.ToInt32(tempvalue[1]));
+                            m_Language = new Languages((Languages.Language)System.Convert.ToInt32(parts[1]));
                         }
                         else
                             return false;

@@ -27,8 +27,8 @@ namespace Valmebex.Logger.PrimeProbe2
         private const double FpPower = 0.0107f;
 
         private const double FiCentreLine = 38;
-        private const double Fi_1209 = 12.09f;
-        private const double Fi_13042 = 1.3042f;
+        private const double FiOffCentre = 12.09f;
+        private const double FiOffCentreRoot = 1.3042f;
 
         private const int decimalPlaces = 4;
 
@@ -77,7 +77,7 @@ namespace Valmebex.Logger.PrimeProbe2
             switch (insertionPosition)
             {
                 case SensorInsertion.Position.OneEighthDiameter:
-                    fi = 1 + Fi_1209 / pipeDiameter + Fi_13042 / Math.Sqrt(pipeDiameter);
+                    fi = 1 + FiOffCentre / pipeDiameter + FiOffCentreRoot / Math.Sqrt(pipeDiameter);
                     break;
                 case SensorInsertion.Position.CentreLine:
                     // Example: diameter 100 gives 1 / (1 - 38 / 314.16), about 1.1376. At diameter
@@ -87,7 +87,7 @@ namespace Valmebex.Logger.PrimeProbe2
                 // Mirrors the one-eighth case with the square-root term subtracted instead of
                 // added.
                 case SensorInsertion.Position.SevenEightsDiameter:
-                    fi = 1 + Fi_1209 / pipeDiameter - Fi_13042 / Math.Sqrt(pipeDiameter);
+                    fi = 1 + FiOffCentre / pipeDiameter - FiOffCentreRoot / Math.Sqrt(pipeDiameter);
                     break;
             }
 
