@@ -1808,7 +1808,7 @@ namespace Valmebex.Logger.PrimeProbe2
         /// <summary>
         /// Sets the Flow Units Argument to the present Units in the logger
         /// </summary>
-        /// <param name="flow">Unit will be restricted to the unit multiplication like L/s, L/m, L/h or ls_new per second</param>
+        /// <param name="flow">Unit will be restricted to the unit multiplication like L/s, L/m or L/h</param>
         /// <returns>Returns the ReturnCode recevied From the logger</returns>
         public ReturnCodes SetFlowUnits(Unit flow)
         {
